@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ChangeGUIState : MonoBehaviour {
+
+	public GUIHandler.States targetState;
+	
+	void OnClick () {
+		// Only requests the state; GUIHandler switches over its next two FixedUpdate steps.
+		GUIHandler.instance.State = targetState;
+	}
+}

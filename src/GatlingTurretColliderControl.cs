@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Scripts/Units/GatlingTurretColliderControl")]
+public class GatlingTurretColliderControl : HitColliderControl<GatlingTurret> {
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using BELTALIX.TowerDefence;
+
+[AddComponentMenu("Scripts/Units/MamalienHitColliderControl")]
+class MamalienHitColliderControl : HitColliderControl<Mamalien> { }

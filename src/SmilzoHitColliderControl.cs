@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Scripts/Units/SmilzoHitColliderControl")]
+public class SmilzoHitColliderControl : HitColliderControl<Smilzo> {
+
+}

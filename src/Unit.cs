@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public abstract class Unit : WorldObject {
+	protected Animator anim;
+
+	protected override void Start () {
+        base.Start();
+		// Store the Animator component
+		anim = GetComponentInChildren<Animator>();
+	}
+	
+	protected virtual void LookAtTarget(Vector3 targetPosition) {
+		// Keep from rotating up/down
+        Vector3 lookAtTargetFix = new Vector3(targetPosition.x, 0, targetPosition.z);
+
+		transform.LookAt(lookAtTargetFix, Vector3.up);
+	}
+}
