@@ -198,6 +198,7 @@ public class UIControl : SingletonBehaviour<UIControl>
         
     public void Buy(TowerType tower)
     {
-        unitPlacer.Buy(gameTowers.Get(tower).gameObject, game.PlayerBase.transform,placementSpotLight);
+        selectedTowerType = tower;
+        buyMode = true;
     }
 }

@@ -1,0 +1,9 @@
+/// <summary>
+/// A score to post (IPostScores).
+/// </summary>
+public class Score { }
+
+/// <summary>
+/// The scores fetched (IPostScores).
+/// </summary>
+public class Scores { }
