@@ -55,6 +55,9 @@ namespace UnityEngine
 			Time.now = Time.levelStart = 0;
 			Time.frameCount = 0;
 			Random.seed = seed;
+			// A scene load frees what the old scene held, as Unity's collection then does.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 		}
 
 		/// <summary>A prefab: kept out of the scene, it gets no messages and no Find sees it.</summary>
