@@ -182,4 +182,147 @@ public class GameTests
         Assert.InRange(alien.health, -100f, 20f);
         Assert.Empty(UnityHost.Errors);
     }
+
+    [Fact]
+    public void AlienWalksToTheBaseStrikesOnceAndExplodes()
+    {
+        var scene = Play.Started();
+        var alien = Play.Enemy<Alien>(scene, 0, 40f, 0f);
+        alien.SendMessage("SetDestination", scene.game.PlayerBase.transform);
+        UnityHost.Run(30f);
+        Assert.False(alien);
+        Assert.Equal("90", scene.ui.infos.hp.text);
+        Assert.Single(Play.All<Detonator>());
+    }
+
+    [Fact]
+    public void EnemyWithoutTargetsVanishesOnArrival()
+    {
+        var scene = Play.Started();
+        var go = UnityHost.Prefab("Dummy");
+        go.AddComponent<DummyEnemy>().hitPoints = 10f;
+        var dummy = ((GameObject)Object.Instantiate(go, new Vector3(0f, 0f, 30f), Quaternion.identity)).GetComponent<DummyEnemy>();
+        dummy.SetDestination(scene.game.PlayerBase.transform);
+        UnityHost.Run(5f);
+        Assert.True(dummy.transform.position.z < 20f);
+        UnityHost.Run(5f);
+        Assert.False(dummy);
+        Assert.Equal("100", scene.ui.infos.hp.text);
+    }
+
+    [Fact]
+    public void MamalienPukesAtUnitsAndReleasesFiveAliensWhenKilled()
+    {
+        var scene = Play.Started();
+        var smilzo = Play.Place<Smilzo>(scene, "smilzo", -50f, 0f);
+        UnityHost.Run(6f);
+        var mamalien = Play.Enemy<Mamalien>(scene, 1, -50f, 12f);
+        UnityHost.Run(2f);
+        Assert.NotNull(mamalien.transform.FindChild("Puke(Clone)"));
+        Assert.True(smilzo.health < smilzo.hitPoints);
+        mamalien.KillUnit();
+        UnityHost.Run(4f);
+        Assert.False(mamalien);
+        Assert.Equal(5, Play.All<Alien>().Length);
+        Assert.Empty(UnityHost.Errors);
+    }
+
+    [Fact]
+    public void FlyingAlienBeamsToTheGroundAtItsTarget()
+    {
+        var scene = Play.Started();
+        var turret = Play.Place<GatlingTurret>(scene, "turret", -50f, 0f);
+        var flyer = Play.Enemy<FlyingAlien>(scene, 2, -50f, 15f);
+        UnityHost.Run(1f);
+        var rail = Play.All<ArrowLine>().First().transform;
+        // From the joint, 8 up, to the ground at the turret: 17 long, its middle at (-50, 4, 7.5).
+        Assert.True(Vector3.Distance(new Vector3(-50f, 4f, 7.5f), rail.position) < 0.01f);
+        Assert.Equal(17f, rail.localScale.z, 2);
+        Assert.True(turret.health < turret.hitPoints);
+    }
+
+    [Fact]
+    public void PlayerUnitsDieWhenTheirHealthRunsOutAndTheBaseSoundsTheAlarm()
+    {
+        var scene = Play.Started();
+        Play.Do(scene, "cheat");
+        var smilzo = Play.Place<Smilzo>(scene, "smilzo", -50f, 0f);
+        var turret = Play.Place<GatlingTurret>(scene, "turret", 50f, 0f);
+        smilzo.Hit(100f);
+        turret.Hit(200f);
+        UnityHost.Frame();
+        Assert.False(turret);
+        Assert.Single(Play.All<Detonator>());
+        UnityHost.Run(2f);
+        Assert.True(smilzo);
+        UnityHost.Run(1f);
+        Assert.False(smilzo);
+
+        var playerBase = scene.game.PlayerBase;
+        playerBase.Hit(10080f);
+        UnityHost.Frame();
+        Assert.False(playerBase.alarmSpotLight.enabled);
+        playerBase.Hit(1f);
+        UnityHost.Frame();
+        Assert.True(playerBase.alarmSpotLight.enabled);
+        Assert.True(playerBase.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void LosingHitsEveryObjectAndANewGameStartsAfresh()
+    {
+        var scene = Play.Started();
+        Play.Place<Smilzo>(scene, "smilzo", -50f, 0f);
+        var mamalien = Play.Enemy<Mamalien>(scene, 1, 50f, 50f);
+        UnityHost.Frame();
+        scene.game.PlayerBase.Hit(100f);
+        UnityHost.Run(5f);
+        Assert.Equal(GameStatus.GameOver, scene.game.manager.Status);
+        Assert.Equal(GameOverStatus.Lose, scene.game.manager.GameOverOutcome);
+        Assert.False(mamalien);
+        Assert.Empty(Play.All<WorldObject>());
+        Assert.True(scene.ui.gamePanels.main.gameObject.activeSelf);
+        Play.Do(scene, "start");
+        Assert.Equal(GameStatus.Playing, scene.game.manager.Status);
+        Assert.Equal("100", scene.smilzo.GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Single(Play.All<PlayerBaseUnit>());
+    }
+
+    [Fact]
+    public void LaunchingPastWaveTwentyWins()
+    {
+        var scene = Play.Started();
+        Play.Place<Smilzo>(scene, "smilzo", -50f, 0f);
+        scene.game.waveCounter = 20;
+        Play.Do(scene, "next");
+        UnityHost.Frame();
+        Assert.Equal(GameStatus.GameOver, scene.game.manager.Status);
+        Assert.Equal(GameOverStatus.Win, scene.game.manager.GameOverOutcome);
+        Assert.Empty(Play.All<WorldObject>());
+        Assert.True(scene.ui.gamePanels.main.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EditorMenuItemsCheatKillHitAndExplode()
+    {
+        var scene = Play.Started();
+        Play.Do(scene, "cheat");
+        Assert.Equal("12250", scene.ui.infos.cash.text);
+        Assert.Equal("10100", scene.ui.infos.hp.text);
+        var alien = Play.Enemy<Alien>(scene, 0, 50f, 50f);
+        var mamalien = Play.Enemy<Mamalien>(scene, 1, -50f, 50f);
+        UnityHost.Frame();
+        alien.HitUnit();
+        alien.HitUnit();
+        Assert.Equal(18f, alien.health, 3);
+        UnityHost.Run(0.2f);
+        // 60% health shows gauge frame 1 of 5.
+        Assert.Equal(0.2f, alien.GetComponentInChildren<GaugeTiledTexture>().GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+        mamalien.Explode();
+        Assert.Single(Play.All<Detonator>());
+        Play.Do(scene, "kill");
+        UnityHost.Run(4f);
+        Assert.False(alien);
+        Assert.False(mamalien);
+    }
 }
