@@ -37,6 +37,15 @@ namespace UnityEngine
 		/// <summary>Empties the scene and starts time, input and preferences anew.</summary>
 		public static void Reset(int seed = 0)
 		{
+			Clear();
+			Random.seed = seed;
+			// A scene load frees what the old scene held, as Unity's collection then does.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+		}
+
+		static void Clear()
+		{
 			foreach (var go in scene.ToArray()) MarkDestroyed(go);
 			scene.Clear();
 			coroutines.Clear();
@@ -54,10 +63,6 @@ namespace UnityEngine
 			PointerOverUI = TrackerRunning = false;
 			Time.now = Time.levelStart = 0;
 			Time.frameCount = 0;
-			Random.seed = seed;
-			// A scene load frees what the old scene held, as Unity's collection then does.
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
 		}
 
 		/// <summary>A prefab: kept out of the scene, it gets no messages and no Find sees it.</summary>
