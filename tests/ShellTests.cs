@@ -1,4 +1,5 @@
 using System.Linq;
+using BELTALIX.TowerDefence;
 using UnityEngine;
 using Xunit;
 
@@ -221,5 +222,144 @@ public class ShellTests
         UnityHost.Touches(tap, tap, tap);
         UnityHost.Frame();
         Assert.False(move.enabled);
+    }
+
+    [Fact]
+    public void SmallBehavioursTurnTintTimeLogAndSetUp()
+    {
+        UnityHost.Reset();
+        var cam = MainCamera();
+        cam.gameObject.AddComponent<CameraPositionOutput>();
+        var lookAt = new GameObject("LookAt");
+        var lod = new GameObject("Lod").AddComponent<LodCamera>();
+        lod.lookAt = lookAt;
+        var facing = new GameObject("Facing").AddComponent<FaceObjectByFactor>();
+        facing.target = new GameObject("Target").transform;
+        facing.target.position = new Vector3(10f, 5f, 0f);
+        facing.factor = 0.5f;
+        var tinted = Inactive("Tinted");
+        new GameObject("Part", typeof(MeshRenderer)).transform.parent = tinted.transform;
+        tinted.AddComponent<MeshRenderer>();
+        tinted.AddComponent<ChangeRenderQueue>().renderQueueModification = 10;
+        var timer = Inactive("Timer").AddComponent<DisableComponentForSeconds>();
+        timer.componentToDisable = facing;
+        timer.time = 1f;
+        var setup = Inactive("Setup").AddComponent<GameSetup>();
+        setup.spot = new GameObject("Spot");
+        setup.directional = Inactive("Directional");
+        var webCam = new GameObject("ARCamera").AddComponent<WebCamBehaviour>();
+        tinted.SetActive(true);
+        timer.gameObject.SetActive(true);
+        setup.gameObject.SetActive(true);
+        UnityHost.Frame();
+        Assert.Contains(UnityHost.Log, l => l.StartsWith("cameraData: frame: 1 pos: (0.0000000000, 100.0000000000, -100.0000000000)"));
+        Assert.All(tinted.GetComponentsInChildren<Renderer>(), r => Assert.Equal(2010, r.material.renderQueue));
+        Assert.False(setup.spot.activeSelf);
+        Assert.True(setup.directional.activeSelf);
+        Assert.NotNull(webCam.GetComponent<Camera>());
+        Assert.False(facing.enabled);
+        UnityHost.Run(1f);
+        Assert.True(facing.enabled);
+        Assert.False(timer.enabled);
+        UnityHost.Frame();
+        Assert.Equal(45f, facing.transform.eulerAngles.y, 1);
+        Assert.Equal(Mathf.PingPong(Time.time, 2f) * 10f, lod.transform.position.z, 3);
+        Assert.True(Vector3.Distance(lod.transform.forward, (lookAt.transform.position - lod.transform.position).normalized) < 0.001f);
+    }
+
+    [Fact]
+    public void SpawnPointLightsInTheWaveColourForFiveSeconds()
+    {
+        UnityHost.Reset();
+        var point = new GameObject("SpawnPoint", typeof(EnemySpawnPoint));
+        var light = new GameObject("Light", typeof(Projector)).GetComponent<Projector>();
+        light.transform.parent = point.transform;
+        UnityHost.Frame();
+        point.SendMessage("SetColor", Color.red);
+        point.SendMessage("SetSpawning", true);
+        UnityHost.Frame();
+        Assert.True(light.enabled);
+        Assert.Equal(Color.red, light.material.GetColor("_Color"));
+        Assert.InRange(light.farClipPlane, 30f, 90f);
+        UnityHost.Run(5.1f);
+        Assert.False(light.enabled);
+    }
+
+    [Fact]
+    public void GaugeShowsTheFrameSetByIndexReversed()
+    {
+        UnityHost.Reset();
+        var gauge = new GameObject("Gauge", typeof(MeshRenderer)).AddComponent<GaugeTiledTexture>();
+        gauge.SetIndex(1);
+        UnityHost.Frame();
+        var material = gauge.GetComponent<Renderer>().material;
+        Assert.Equal(0.2f, material.mainTextureScale.x, 3);
+        Assert.Equal(0.6f, material.mainTextureOffset.x, 3);
+    }
+
+    [Fact]
+    public void GranadeFliesItsArcAndDamagesEnemiesNearWhereItLands()
+    {
+        var scene = Play.Started();
+        var near = Play.Enemy<Alien>(scene, 0, 10f, 0f);
+        var far = Play.Enemy<Alien>(scene, 0, 30f, 0f);
+        UnityHost.Frame();
+        var granade = ((GameObject)Object.Instantiate(scene.granade)).GetComponent<Granade>();
+        scene.explosion.GetComponent<Detonator>().explosionSound = AudioClip.Create("bang", 100, 1, 100, false);
+        // Up 5 and across 2 from x = 8: it lands about 2 further on, a quarter second later, by the near alien.
+        granade.SetVelocity(new Vector3(2f, 5f, 0f), new Vector3(8f, 0f, 0f));
+        UnityHost.Frame();
+        Assert.True(granade.transform.position.y > 0f);
+        UnityHost.Run(0.5f);
+        Assert.False(granade);
+        Assert.InRange(near.health, -100f, 29f);
+        Assert.Equal(30f, far.health);
+        // Only a grenade flagged to play sound keeps its explosion's sound.
+        Assert.Null(WorldObjectManager.playerUnitsContainer.GetComponentInChildren<Detonator>().explosionSound);
+    }
+
+    [Fact]
+    public void TestGuiSpawnsAndCountsShowsFpsAndBouncesTheCamera()
+    {
+        UnityHost.Reset();
+        var cam = MainCamera();
+        var gui = Inactive("TestGUI").AddComponent<TestGUI>();
+        gui.objects = Enumerable.Range(0, 5).Select(i => UnityHost.Prefab("Unit" + i)).ToArray();
+        gui.particles = UnityHost.Prefab("Particles");
+        gui.particles.AddComponent<ParticleSystem>();
+        gui.gameObject.SetActive(true);
+        UnityHost.Frame();
+        Assert.Contains("Spawn Ciccio 0", UnityHost.Gui);
+        UnityHost.ClickGui("Spawn Ciccio");
+        UnityHost.ClickGui("Spawn Particles");
+        UnityHost.Frame();
+        UnityHost.Frame();
+        Assert.Contains("Spawn Ciccio 1", UnityHost.Gui);
+        Assert.NotNull(GameObject.Find("Unit1(Clone)"));
+        Assert.True(Play.All<ParticleSystem>().Single().loop);
+        UnityHost.Run(0.6f);
+        Assert.Equal(30f, float.Parse(UnityHost.Gui[0].Substring(5), System.Globalization.CultureInfo.InvariantCulture), 2);
+        Assert.Equal(10f + Mathf.PingPong(Time.time * 30f, 100f), cam.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void UnitTestScenesSpawnTheirUnitsAtStartAndOnRespawn()
+    {
+        var scene = GameScene.Build();
+        var players = Inactive("PlayerUnitTest").AddComponent<PlayerUnitTest>();
+        players.prefab = scene.control.towers[2];
+        players.spawnsCounter = 3;
+        var enemies = Inactive("EnemyUnitTest").AddComponent<EnemyUnitTest>();
+        enemies.prefab = scene.game.monsters[0];
+        enemies.spawnsCounter = 4;
+        enemies.destination = new GameObject("Goal").transform;
+        players.gameObject.SetActive(true);
+        enemies.gameObject.SetActive(true);
+        UnityHost.Frame();
+        Assert.Equal(3, Play.All<GatlingTurret>().Count(t => t.isPlaced));
+        Assert.Equal(4, WorldObjectManager.EnemyWavesContainer.Cast<Transform>().Count(t => t.GetComponent<Alien>().destination == enemies.destination));
+        players.Spawn();
+        UnityHost.Frame();
+        Assert.Equal(6, Play.All<GatlingTurret>().Length);
     }
 }
