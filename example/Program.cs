@@ -20,7 +20,16 @@ public static class Program
             if (words.Length == 0)
                 continue;
             Console.WriteLine("> " + line.Trim());
-            if (!Play(scene, words))
+            bool known;
+            try
+            {
+                known = Play(scene, words);
+            }
+            catch (FormatException)
+            {
+                known = false;
+            }
+            if (!known)
             {
                 Console.WriteLine("unknown command: " + line.Trim());
                 continue;
