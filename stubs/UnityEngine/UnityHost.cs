@@ -93,11 +93,11 @@ namespace UnityEngine
 			Phase("FixedUpdate");
 			Triggers();
 			Phase("Update");
-			foreach (var agent in Live<NavMeshAgent>()) agent.Step(DeltaTime);
+			foreach (var agent in Active<NavMeshAgent>(a => a.enabled)) agent.Step(DeltaTime);
 			foreach (var co in coroutines.ToArray())
 				if (!co.done && co.steppedFrame != Time.frameCount && co.resumeAt <= Time.now + 1e-6) Step(co);
 			coroutines.RemoveAll(c => c.done);
-			foreach (var animator in Live<Animator>()) animator.Step();
+			foreach (var animator in Active<Animator>(a => a.enabled)) animator.Step();
 			Phase("LateUpdate");
 			gui.Clear();
 			Phase("OnGUI");
@@ -157,13 +157,14 @@ namespace UnityEngine
 			return all;
 		}
 
-		static List<T> Live<T>() where T : Behaviour
+		/// <summary>The components of type T on active scene objects that the filter keeps.</summary>
+		static List<T> Active<T>(Func<T, bool> keep) where T : Component
 		{
 			var all = new List<T>();
 			foreach (var go in scene)
 				if (go.activeInHierarchy)
 					foreach (var c in go.components)
-						if (c is T && ((T)c).enabled) all.Add((T)c);
+						if (c is T && keep((T)c)) all.Add((T)c);
 			return all;
 		}
 
@@ -286,15 +287,7 @@ namespace UnityEngine
 
 		// ---- triggers ----
 
-		internal static List<SphereCollider> ActiveColliders()
-		{
-			var all = new List<SphereCollider>();
-			foreach (var go in scene)
-				if (go.activeInHierarchy)
-					foreach (var c in go.components)
-						if (c is SphereCollider && ((SphereCollider)c).enabled) all.Add((SphereCollider)c);
-			return all;
-		}
+		internal static List<SphereCollider> ActiveColliders() { return Active<SphereCollider>(c => c.enabled); }
 
 		/// <summary>Sends OnTriggerEnter / OnTriggerExit when two colliders, one a trigger, start or stop overlapping.</summary>
 		static void Triggers()
