@@ -25,12 +25,12 @@ public class ActivateMoveOnTouch : MonoBehaviour {
 				if (Vector2.Distance(Input.GetTouch(0).position, touchScreenPos) < 200) {
 					float i = Time.timeSinceLevelLoad;
 					// The first tap always toggles; after that, a toggle needs a tap within 0.25 s
-					// of the last toggle.
+					// of the last tap.
 					if (Time.timeSinceLevelLoad - timeActivatedLast < 0.25f || neverActivated) {
-						timeActivatedLast = i;
 						mlp.enabled = !mlp.enabled;
 						neverActivated = false;
 					}
+					timeActivatedLast = i;
 				}
 			}
 		}

@@ -27,9 +27,9 @@ public class Alien : EnemyUnit {
 		moveSpeedFactor *= Mathf.Max(1, (1-sizeFactor) );
 		float scale = transform.localScale.x + transform.localScale.x * sizeFactor;
 		transform.localScale = new Vector3(scale, scale, scale);
-		// Speed is cut by scale squared, e.g. scale 0.5 keeps 75% of it; at scale 1 or above it
-		// reaches zero or goes negative.
-		moveSpeedFactor -= moveSpeedFactor * scale * scale;
+		// Only larger aliens, where sizeFactor is positive, are slowed: by sizeFactor squared, e.g.
+		// 0.5 keeps 75% of the speed.
+		moveSpeedFactor -= moveSpeedFactor * Mathf.Max(0, sizeFactor) * sizeFactor;
 		unitAudio.pitch += sizeFactor/2f;
 		// base.Start runs after the scale change, so centerHeight in EnemyUnit is scaled by the
 		// randomised size.

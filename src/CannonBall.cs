@@ -27,9 +27,8 @@ public class CannonBall : MonoBehaviour {
 		// Only objects tagged Enemy stop the ball; it passes through everything else.
 		if (other.tag != "Enemy" ) return;
 		var bang = Instantiate(explosion, transform.position, transform.rotation) as GameObject;
-		// The explosion is parented to the ball, which is destroyed in the next line, so it goes
-		// with it.
-		bang.transform.parent = transform;
+		// The explosion outlives the ball, which is destroyed in the next line.
+		bang.transform.parent = WorldObjectManager.playerUnitsContainer;
 		Destroy(gameObject);
 		var enemy = other.gameObject.GetComponent<EnemyUnit>();
 		// Dead enemies are skipped so one death is not hit twice.

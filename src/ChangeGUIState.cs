@@ -5,7 +5,7 @@ public class ChangeGUIState : MonoBehaviour {
 	public GUIHandler.States targetState;
 	
 	void OnClick () {
-		// Only requests the state; GUIHandler switches over its next two FixedUpdate steps.
+		// Only requests the state; GUIHandler switches over its next two Update steps.
 		GUIHandler.instance.State = targetState;
 	}
 }

@@ -63,8 +63,8 @@ public class FlyingAlien : EnemyUnit, ITargetable {
 		anim.SetBool("Attack", true);
 		SetAudio( attackSound);        
 		// currentBaseState is refreshed each frame by Update, so these loops wait on the animator
-		// entering and then leaving the shoot state.
-		while ( !currentBaseState.IsName(StatePukeStr) ) { yield return null; }
+		// entering and then leaving the shoot state; a target lost first ends the wait.
+		while ( !currentBaseState.IsName(StatePukeStr) && target ) { yield return null; }
 		// The target may be gone after the wait, in which case no shot is fired.
 		if (target) {
 			try {
@@ -109,8 +109,8 @@ public class FlyingAlien : EnemyUnit, ITargetable {
 	}
 
 	void Fire() {
-		// The joint's world height has the alien's own height added again on top.
-		var from = new Vector3(railJoint.position.x, railJoint.position.y + transform.position.y, railJoint.position.z);
+		// The beam starts at the joint's world position.
+		var from = new Vector3(railJoint.position.x, railJoint.position.y, railJoint.position.z);
 		var pg = Instantiate(railRenderer) as GameObject;
 		pg.transform.parent = WorldObjectManager.EnemyWavesContainer;
 		pg.SendMessage("SetFrom", from, SendMessageOptions.DontRequireReceiver);

@@ -48,7 +48,7 @@ public class GUIHandler : MonoBehaviour {
 	States nextState = States.INVALID;
 	SubState subState = SubState.Running;
 	/// <summary>
-	/// Setting only queues the request; FixedUpdate performs the switch.
+	/// Setting only queues the request; Update performs the switch.
 	/// </summary>
 	public States State {
 		get {
@@ -109,7 +109,7 @@ public class GUIHandler : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	void FixedUpdate () {
+	void Update () {
 		// update our rotations here 
 		DeviceOrientation currentDeviceOrientation = Input.deviceOrientation;
 		if (currentDeviceOrientation != previousGoodOrientation && rotations.ContainsKey(currentDeviceOrientation)) {

@@ -238,7 +238,7 @@ public class Game : SingletonBehaviour<Game>
 
         }
 
-        if (WorldObjectManager.EnemiesCount >= 30)
+        while (WorldObjectManager.EnemiesCount >= 30)
         {
             yield return null;
         }

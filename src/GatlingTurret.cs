@@ -111,8 +111,8 @@ public class GatlingTurret : PlayerUnit
 	}
 		
 	protected override void LookAtTarget(Vector3 targetPosition) {
-		// Aim origin adds the pitch part's world y to the yaw part's y.
-		Vector3 pos = new Vector3 (turretBallY.position.x, turretBallY.position.y + turretBallX.position.y, turretBallY.position.z);
+		// Aim origin is the yaw part's x and z at the pitch part's world y.
+		Vector3 pos = new Vector3 (turretBallY.position.x, turretBallX.position.y, turretBallY.position.z);
 		targetPosition.y += target.GetComponent<EnemyUnit>().centerHeight;
 		enemyRotation = Quaternion.LookRotation(targetPosition - pos);
 		

@@ -30,7 +30,7 @@ public class Granade : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider other) {
-		if (other.tag == "Enemy" || other.tag == "BackGround")
+		if (!exploded && (other.tag == "Enemy" || other.tag == "BackGround"))
 			Explode();
 	}
 	
@@ -49,6 +49,7 @@ public class Granade : MonoBehaviour {
 	
 	void Explode() {
 		
+		exploded = true;
 		// Get nearby objects
 		GameObject[] gos = GameObject.FindGameObjectsWithTag("Enemy");
 		foreach (GameObject go in gos)

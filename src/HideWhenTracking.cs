@@ -16,6 +16,7 @@ public class HideWhenTracking : MonoBehaviour {
         panelAlpha = GetComponent<UIPanelAlpha>();
         // Needs a UIPanelAlpha on this object; the panel starts hidden on each enable.
         panelAlpha.alpha = 0.0f;
+        shown = false;
     }
 	
 	// Update is called once per frame

@@ -72,8 +72,8 @@ public class Mamalien : EnemyUnit, ITargetable {
 		anim.SetBool("Puke", true); 
 		SetAudio(attackSound);        
 		// Waits until the puke animation is actually playing before the effect and damage are
-		// applied.
-		while ( !currentBaseState.IsName(StatePukeStr) ) { yield return null; }
+		// applied, or until the target is lost.
+		while ( !currentBaseState.IsName(StatePukeStr) && target ) { yield return null; }
 		if (target) {
 			try {
 				// The puke effect is parented to the Mamalien and is removed along with it.

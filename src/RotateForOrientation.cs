@@ -32,6 +32,8 @@ public class RotateForOrientation : MonoBehaviour {
             // guiOrientation is only ever set to a key of rotations, so this lookup finds an
             // entry.
             target =  GUIHandler.rotations[currentOrientation];
+            // A turn still running is stopped; the new one starts from where it stands.
+            StopAllCoroutines();
             StartCoroutine(RotateToTarget());
             previousGoodOrientation = currentOrientation;
         }

@@ -84,8 +84,8 @@ public class Smilzo : PlayerUnit
 	void Fire()
 	{
 		var target = this.target.position;
-		// Adds the unit's own y to the gun's world y to get the beam origin.
-		Vector3 gunPos = new Vector3(gun.position.x, gun.position.y + this.transform.position.y, gun.position.z);
+		// The beam starts at the gun's world position.
+		Vector3 gunPos = new Vector3(gun.position.x, gun.position.y, gun.position.z);
 		var gfx = (GameObject) Instantiate(railGunRenderer);
         gfx.transform.parent = WorldObjectManager.playerUnitsContainer;
 		gfx.SendMessage("SetFrom", gunPos, SendMessageOptions.RequireReceiver);

@@ -11,7 +11,7 @@ public abstract class Unit : WorldObject {
 	
 	protected virtual void LookAtTarget(Vector3 targetPosition) {
 		// Keep from rotating up/down
-        Vector3 lookAtTargetFix = new Vector3(targetPosition.x, 0, targetPosition.z);
+        Vector3 lookAtTargetFix = new Vector3(targetPosition.x, transform.position.y, targetPosition.z);
 
 		transform.LookAt(lookAtTargetFix, Vector3.up);
 	}

@@ -68,9 +68,10 @@ class UnitPlacer {
 		inst.transform.parent = WorldObjectManager.playerUnitsContainer;
 		wo = inst.GetComponent<WorldObject>();
 		GameObject spotClone;
-		// le is a copy, so the random yaw set on it never reaches the instance's rotation.
+		// le is a copy, so the random yaw set on it is written back to the instance's rotation.
 		var le = inst.transform.localEulerAngles;
 		le.Set(inst.transform.localEulerAngles.x, Random.Range(0f,360f), inst.transform.localEulerAngles.z);
+		inst.transform.localEulerAngles = le;
 		if (spot) {
 			spotClone = Object.Instantiate(spot, baseTransform.position, baseTransform.rotation) as GameObject;
 			spotClone.transform.parent = inst.transform;

@@ -169,7 +169,7 @@ public class GameTests
         ball.damage = 10;
         ball.speed = 40f;
         ball.range = 100f;
-        ball.explosion = scene.explosion;
+        ball.explosion = UnityHost.Prefab("Bang");
         cannon.projectile.AddComponent<SphereCollider>().isTrigger = true;
         var range = go.AddComponent<SphereCollider>();
         range.isTrigger = true;
@@ -180,6 +180,8 @@ public class GameTests
         var alien = Play.Enemy<Alien>(scene, 0, -50f, 20f);
         UnityHost.Run(3f);
         Assert.InRange(alien.health, -100f, 20f);
+        // The ball's explosion outlives the ball.
+        Assert.True(GameObject.Find("Bang(Clone)"));
         Assert.Empty(UnityHost.Errors);
     }
 
@@ -193,6 +195,14 @@ public class GameTests
         Assert.False(alien);
         Assert.Equal("90", scene.ui.infos.hp.text);
         Assert.Single(Play.All<Detonator>());
+        // At full prefab scale the larger aliens walk too, only slower.
+        scene.game.monsters[0].transform.localScale = Vector3.one;
+        var aliens = Enumerable.Range(0, 6).Select(i => Play.Enemy<Alien>(scene, 0, 60f, 10f * i)).ToArray();
+        foreach (var a in aliens)
+            a.SendMessage("SetDestination", scene.game.PlayerBase.transform);
+        UnityHost.Run(2f);
+        Assert.Contains(aliens, a => a.transform.localScale.x > 1f);
+        Assert.All(aliens, a => Assert.True(a.transform.position.x < 59f));
     }
 
     [Fact]

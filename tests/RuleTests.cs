@@ -1,9 +1,10 @@
+using System.Linq;
 using BELTALIX.TowerDefence;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that targeting, buying and pricing rest on.
+/// The rules that targeting, attacks, the wave cap, buying and pricing rest on.
 /// </summary>
 public class RuleTests
 {
@@ -71,7 +72,8 @@ public class RuleTests
         Play.Do(scene, "buy ciccio");
         Assert.False(scene.smilzo.interactable);
         Play.Do(scene, "cancel");
-        // Fourteen units counted still allow a purchase; a destroyed one counts until collected.
+        // The base and the turret count, not the cancelled unit; fourteen units still allow a purchase.
+        Assert.Equal(2, WorldObjectManager.PlayerUnitsCount);
         while (WorldObjectManager.PlayerUnitsCount < 14)
         {
             Object.Instantiate(scene.control.towers[0]);
@@ -83,5 +85,40 @@ public class RuleTests
         UnityHost.Frame();
         UnityHost.Frame();
         Assert.False(scene.smilzo.interactable);
+    }
+
+    [Fact]
+    public void AWaveWaitsWhileThirtyEnemiesAreAlive()
+    {
+        var scene = Play.Started();
+        var enemies = Enumerable.Range(0, 30).Select(i => Play.Enemy<Alien>(scene, 0, 3f * i, 60f)).ToArray();
+        UnityHost.Frame();
+        Play.Do(scene, "next");
+        UnityHost.Run(1f);
+        Assert.Equal(30, WorldObjectManager.EnemiesCount);
+        enemies[0].KillUnit();
+        UnityHost.Run(1f);
+        Assert.True(WorldObjectManager.EnemiesCount > 30);
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void EnemiesAttackAgainAfterLosingATargetBeforeTheirAttackAnimation(int monster)
+    {
+        var scene = Play.Started();
+        var first = Play.Place<GatlingTurret>(scene, "turret", -50f, 0f);
+        var enemy = Play.Enemy<EnemyUnit>(scene, monster, -50f, 12f);
+        // The animator is still on its way to the attack state when the target goes.
+        var animator = enemy.GetComponent<Animator>();
+        animator.enabled = false;
+        UnityHost.Frame();
+        Object.Destroy(first.gameObject);
+        UnityHost.Run(0.5f);
+        animator.enabled = true;
+        Play.Do(scene, "cheat");
+        var second = Play.Place<GatlingTurret>(scene, "turret", -50f, 0f);
+        UnityHost.Run(2f);
+        Assert.True(second.health < second.hitPoints);
     }
 }

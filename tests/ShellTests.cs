@@ -222,6 +222,10 @@ public class ShellTests
         UnityHost.Touches(tap, tap, tap);
         UnityHost.Frame();
         Assert.False(move.enabled);
+        // A double tap later toggles it again.
+        UnityHost.Touches(tap, tap, tap);
+        UnityHost.Frame();
+        Assert.True(move.enabled);
     }
 
     [Fact]
@@ -302,6 +306,7 @@ public class ShellTests
     {
         var scene = Play.Started();
         var near = Play.Enemy<Alien>(scene, 0, 10f, 0f);
+        var beside = Play.Enemy<Alien>(scene, 0, 10f, 0f);
         var far = Play.Enemy<Alien>(scene, 0, 30f, 0f);
         UnityHost.Frame();
         var granade = ((GameObject)Object.Instantiate(scene.granade)).GetComponent<Granade>();
@@ -314,6 +319,9 @@ public class ShellTests
         Assert.False(granade);
         Assert.InRange(near.health, -100f, 29f);
         Assert.Equal(30f, far.health);
+        // Touching two enemies at once, it explodes once.
+        Assert.Equal(near.health, beside.health);
+        Assert.Single(WorldObjectManager.playerUnitsContainer.GetComponentsInChildren<Detonator>());
         // Only a grenade flagged to play sound keeps its explosion's sound.
         Assert.Null(WorldObjectManager.playerUnitsContainer.GetComponentInChildren<Detonator>().explosionSound);
     }

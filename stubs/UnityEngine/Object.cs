@@ -250,6 +250,7 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return UnityHost.StartCoroutine(this, routine); }
+		public void StopAllCoroutines() { UnityHost.StopCoroutines(this); }
 	}
 
 	public class Transform : Component, IEnumerable

@@ -39,9 +39,6 @@ namespace UnityEngine
 		{
 			Clear();
 			Random.seed = seed;
-			// A scene load frees what the old scene held, as Unity's collection then does.
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
 		}
 
 		static void Clear()
@@ -265,6 +262,11 @@ namespace UnityEngine
 			coroutines.Add(co);
 			Step(co);
 			return co;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (var co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;
 		}
 
 		static void Step(Coroutine co)

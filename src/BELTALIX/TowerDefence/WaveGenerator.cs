@@ -39,9 +39,9 @@ namespace BELTALIX.TowerDefence
             for (int i = 0; i < WaveFormation.Length; i++)
             {
                 // Spacing between monsters in a row. For example, 4 monsters sit 50 apart,
-                // starting at beacon.z - 100 + 50 / 4 / 2 = beacon.z - 93.75.
+                // starting at beacon.z - 100 + 50 / 2 = beacon.z - 75.
                 float offset = spawnWidth / WaveFormation[i].Length;
-                float startZ = spawnBeacon.z - 100f + offset / WaveFormation[i].Length / 2.0f;
+                float startZ = spawnBeacon.z - 100f + offset / 2.0f;
                 subWaves[i] = new MonsterSpawnInfo[WaveFormation[i].Length];
                 for (int j = 0; j < WaveFormation[i].Length; j++)
                 {

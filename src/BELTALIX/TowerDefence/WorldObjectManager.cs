@@ -60,14 +60,14 @@ namespace BELTALIX.TowerDefence {
 
         
 		/// <summary>
-		/// Returns the live entries and prunes dead references from the list as a side effect.
+		/// Returns the live entries and prunes dead or destroyed ones from the list as a side effect.
 		/// </summary>
 		private static IList<Unit> GetInstances(List<System.WeakReference> list) {
 			var result = new List<Unit>();
 			var objectsToRemove = new List<System.WeakReference>();
             
 			foreach (System.WeakReference weakRef in list) {
-				if (weakRef.IsAlive) {
+				if (weakRef.IsAlive && (Unit)weakRef.Target) {
 					result.Add((Unit)weakRef.Target);
 				}
 				else {
