@@ -110,7 +110,7 @@ public class FlyingAlien : EnemyUnit, ITargetable {
 
 	void Fire() {
 		// The beam starts at the joint's world position.
-		var from = new Vector3(railJoint.position.x, railJoint.position.y, railJoint.position.z);
+		var from = railJoint.position;
 		var pg = Instantiate(railRenderer) as GameObject;
 		pg.transform.parent = WorldObjectManager.EnemyWavesContainer;
 		pg.SendMessage("SetFrom", from, SendMessageOptions.DontRequireReceiver);

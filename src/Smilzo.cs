@@ -85,7 +85,7 @@ public class Smilzo : PlayerUnit
 	{
 		var target = this.target.position;
 		// The beam starts at the gun's world position.
-		Vector3 gunPos = new Vector3(gun.position.x, gun.position.y, gun.position.z);
+		Vector3 gunPos = gun.position;
 		var gfx = (GameObject) Instantiate(railGunRenderer);
         gfx.transform.parent = WorldObjectManager.playerUnitsContainer;
 		gfx.SendMessage("SetFrom", gunPos, SendMessageOptions.RequireReceiver);
