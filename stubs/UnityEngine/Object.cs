@@ -63,12 +63,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var found = new List<Object>();
-			foreach (var go in UnityHost.SceneObjects())
-				if (go.activeInHierarchy)
-					foreach (var c in go.components)
-						if (type.IsInstanceOfType(c)) found.Add(c);
-			return found.ToArray();
+			return UnityHost.Active<Component>(type.IsInstanceOfType).ToArray();
 		}
 
 		public static Object FindObjectOfType(Type type)

@@ -155,7 +155,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The components of type T on active scene objects that the filter keeps.</summary>
-		static List<T> Active<T>(Func<T, bool> keep) where T : Component
+		internal static List<T> Active<T>(Func<T, bool> keep) where T : Component
 		{
 			var all = new List<T>();
 			foreach (var go in scene)
