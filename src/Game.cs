@@ -209,8 +209,8 @@ public class Game : SingletonBehaviour<Game>
         }
         // The player sees the wave just launched, and the counter moves on to the next one. The
         // timer reset uses the NextWaveLen that GetWave just set.
-        SingletonBehaviour<Game>.Instance.manager.Player.Wave = waveCounter++;
-        SingletonBehaviour<Game>.Instance.manager.ResetTimer();
+        Game.Instance.manager.Player.Wave = waveCounter++;
+        Game.Instance.manager.ResetTimer();
     }
 
     /// <summary>
@@ -247,7 +247,7 @@ public class Game : SingletonBehaviour<Game>
         // stops.
         foreach (MonsterSpawnInfo[] line in waveSpawns)
         {
-            if (SingletonBehaviour<Game>.Instance.manager.Status != GameStatus.Playing)
+            if (Game.Instance.manager.Status != GameStatus.Playing)
             {
                 yield break;
             }

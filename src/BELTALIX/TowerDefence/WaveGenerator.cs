@@ -129,7 +129,7 @@ namespace BELTALIX.TowerDefence
             }
             // NextWaveLen = n makes ResetTimer give 10 + 10n seconds to the following wave,
             // clamped to 20 to 80.
-            SingletonBehaviour<Game>.Instance.manager.NextWaveLen = n;
+            Game.Instance.manager.NextWaveLen = n;
             return wave;
         }
     }
