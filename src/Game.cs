@@ -138,7 +138,7 @@ public class Game : SingletonBehaviour<Game>
         waveCounter = 1;
         waveGen = new WaveGenerator();
         // Back-dating the last push lets the next-wave button work straight away.
-        nextWaveLastPushTime = Time.time - GameEventManager.WAVE_PUSH_DELAY*1;
+        nextWaveLastPushTime = Time.time - GameEventManager.WAVE_PUSH_DELAY;
 
         // Clears WorldObjects left from an earlier game before the new base is made.
         GameOver();
@@ -238,7 +238,7 @@ public class Game : SingletonBehaviour<Game>
 
         }
 
-        while (WorldObjectManager.EnemiesCount >= 30)
+        while (WorldObjectManager.EnemiesCount >= WorldObjectManager.MAX_MONSTERS)
         {
             yield return null;
         }
@@ -264,7 +264,7 @@ public class Game : SingletonBehaviour<Game>
                 }
             }
 
-            yield return new WaitForSeconds(10f);
+            yield return new WaitForSeconds(GameEventManager.SUBWAVE_DELAY);
         }
     }
 

@@ -187,7 +187,7 @@ public class UIControl : SingletonBehaviour<UIControl>
         bool state = !(placementMode || replaceMode);
         price = 0;
         activeTowers[(int)towerType] = CanAfford((int)towerType, out price);
-        if(WorldObjectManager.PlayerUnitsCount>=15)
+        if(WorldObjectManager.PlayerUnitsCount>=WorldObjectManager.MAX_PLAYERUNITS)
         {
             state = false;
             Debug.LogWarning("Max Player units limit reached!");
