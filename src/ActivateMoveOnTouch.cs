@@ -20,17 +20,15 @@ public class ActivateMoveOnTouch : MonoBehaviour {
 			// RTS style double tap toggle
 			if (Input.GetTouch(0).phase == TouchPhase.Began){
 				Vector2 myScreenPos = Camera.main.WorldToScreenPoint(gameObject.transform.position);
-				Vector2 touchScreenPos = new Vector2(myScreenPos.x, myScreenPos.y);
 				// Only a touch within 200 pixels of the object's screen position counts.
-				if (Vector2.Distance(Input.GetTouch(0).position, touchScreenPos) < 200) {
-					float i = Time.timeSinceLevelLoad;
+				if (Vector2.Distance(Input.GetTouch(0).position, myScreenPos) < 200) {
 					// The first tap always toggles; after that, a toggle needs a tap within 0.25 s
 					// of the last tap.
 					if (Time.timeSinceLevelLoad - timeActivatedLast < 0.25f || neverActivated) {
 						mlp.enabled = !mlp.enabled;
 						neverActivated = false;
 					}
-					timeActivatedLast = i;
+					timeActivatedLast = Time.timeSinceLevelLoad;
 				}
 			}
 		}

@@ -85,8 +85,7 @@ public class TestGUI : MonoBehaviour
     {
         float r1 = UnityEngine.Random.Range(-radius, radius);
         float r2 = UnityEngine.Random.Range(-radius, radius); 
-        Vector3 randVector = new Vector3(r1, y, r2); 
-        return randVector;
+        return new Vector3(r1, y, r2);
     }
 
     /// <summary>
@@ -112,7 +111,7 @@ public class TestGUI : MonoBehaviour
         else
         {
             //This code will break if you set your m_refreshTime to 0, which makes no sense.
-            m_lastFramerate = (float)m_frameCounter/m_timeCounter;
+            m_lastFramerate = m_frameCounter/m_timeCounter;
             m_frameCounter = 0;
             m_timeCounter = 0.0f;
         }

@@ -23,8 +23,7 @@ public class TurnOffWordBehaviour : MonoBehaviour
         if (QCARRuntimeUtilities.IsQCAREnabled())
         {
             // Destroy the mesh component containing the Word
-            MeshRenderer theRenderer = (MeshRenderer)GetComponent<MeshRenderer>();
-            Destroy(theRenderer);
+            Destroy(GetComponent<MeshRenderer>());
 
             // Destroy the child object containing the Text
             Transform textTransform = transform.FindChild("Text");
