@@ -100,10 +100,10 @@ public class  Ciccio : PlayerUnit {
 	void Fire(int gun) {
 		for (int i = 0; i < MAX_GRANADES; i++) {        
             if (!target) return;
-            float y = Random.Range(-errRange, errRange);
+            float scatter = Random.Range(-errRange, errRange);
             // The same random value moves both x and z, so shots scatter along a diagonal, up to
             // ±10.5 on each axis.
-            Vector3 targetPosition =  new Vector3(target.position.x + y, target.position.y, target.position.z + y);
+            Vector3 targetPosition =  new Vector3(target.position.x + scatter, target.position.y, target.position.z + scatter);
 			 
 			var go = Instantiate(granade, gunEmitters[gun].position, gunEmitters[gun].rotation) as GameObject;
 			go.transform.parent = transform;

@@ -9,7 +9,7 @@ using BELTALIX.TowerDefence;
 public class FlyingAlien : EnemyUnit, ITargetable {
 	
 	const int SPAWNS_COUNTER = 5;
-	const string StatePukeStr = "Base Layer.Shoot";
+	const string StateShootStr = "Base Layer.Shoot";
 	public GameObject explosion;
 	public GameObject railRenderer;
 
@@ -64,7 +64,7 @@ public class FlyingAlien : EnemyUnit, ITargetable {
 		SetAudio( attackSound);        
 		// currentBaseState is refreshed each frame by Update, so these loops wait on the animator
 		// entering and then leaving the shoot state; a target lost first ends the wait.
-		while ( !currentBaseState.IsName(StatePukeStr) && target ) { yield return null; }
+		while ( !currentBaseState.IsName(StateShootStr) && target ) { yield return null; }
 		// The target may be gone after the wait, in which case no shot is fired.
 		if (target) {
 			try {
@@ -75,7 +75,7 @@ public class FlyingAlien : EnemyUnit, ITargetable {
 			}
 		}
 		anim.SetBool("Attack", false);
-		while ( currentBaseState.IsName(StatePukeStr) ) { yield return null; }
+		while ( currentBaseState.IsName(StateShootStr) ) { yield return null; }
         // Cleared only once the shoot state has ended, so the next attack waits for the animation.
         attacking = false;
 	}

@@ -83,15 +83,15 @@ public class Smilzo : PlayerUnit
     }
 	void Fire()
 	{
-		var target = this.target.position;
+		var targetPosition = target.position;
 		// The beam starts at the gun's world position.
 		Vector3 gunPos = gun.position;
 		var gfx = (GameObject) Instantiate(railGunRenderer);
         gfx.transform.parent = WorldObjectManager.playerUnitsContainer;
 		gfx.SendMessage("SetFrom", gunPos, SendMessageOptions.RequireReceiver);
 		// Aims at the enemy's body centre rather than its feet.
-		target.y += enemyTarget.centerHeight;
-		gfx.SendMessage("SetTo", target, SendMessageOptions.RequireReceiver);
+		targetPosition.y += enemyTarget.centerHeight;
+		gfx.SendMessage("SetTo", targetPosition, SendMessageOptions.RequireReceiver);
         unitAudio.PlayOneShot(attackSound);
 	}
 	
