@@ -21,8 +21,8 @@ public class PlayerBaseUnit : PlayerUnit
     {
         base.Update();
 
-        // HealthPercentageDisc is 4 at 80–100% health, so the alarm starts once health falls below
-        // 80%.
+        // HealthPercentageDisc drops below 1 once health falls below 20%, and the alarm starts
+        // then.
         if (this.HealthPercentageDisc < 1 && !alarm)
         {
             alarm = true;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-9: the tower-defence game, played through the example's scene and commands.
+/// The tower-defence game, played through the example's scene and commands.
 /// </summary>
 public class GameTests
 {

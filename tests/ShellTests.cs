@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10-18: the AR shell and the scene scripts, each in the small scene a Unity scene would hold.
+/// The AR shell and the scene scripts, each in the small scene a Unity scene would hold.
 /// </summary>
 public class ShellTests
 {
