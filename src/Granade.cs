@@ -38,11 +38,10 @@ public class Granade : MonoBehaviour {
 		CalcCoords();
 		transform.position = new Vector3(x, y, z) + p0;
 		
-		// The exploded flag keeps this branch from firing twice, though Destroy also ends the
-		// object at the end of the frame.
+		// The exploded flag, set by Explode, keeps this branch from firing twice, though Destroy
+		// also ends the object at the end of the frame.
 		if (transform.position.y <= 0f && !exploded)
 		{
-			exploded = true;
 			Explode();
 		}
 	}
